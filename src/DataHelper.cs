@@ -22,8 +22,8 @@ public class DataHelper : MonoBehaviour
 
     public static void CreateAccount(string username, string password)
     {
-        PlayerPrefs.SetString(currentUser + username, username);
-        PlayerPrefs.SetString(currentUser + username + "PassWord", password);
+        PlayerPrefs.SetString(username, username);
+        PlayerPrefs.SetString(username + "PassWord", password);
         PlayerPrefs.SetString(currentUser + "CurrentUser", username);
 
         currentUser = PlayerPrefs.GetString(currentUser + "CurrentUser");

@@ -4,6 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public partial class EnemyStateMachine : MonoBehaviour {
+    public GameObject Selector;
+    public GameObject HeroToAttack;
 
     private BattleStateMachine BSM;
     public BaseEnemy enemy;

@@ -6,6 +6,7 @@ using UnityEngine.SceneManagement;
 
 public partial class GameManager : MonoBehaviour
 {
+    public GameObject heroStat;
     /// <summary>
     /// PlayerPrefs index of the map level that a win unlocks, read in Start for the current user.
     /// </summary>

@@ -4,6 +4,10 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public partial class HeroStateMachine : MonoBehaviour {
+    public GameObject Selector;
+    public GameObject EnemyToAttack;
+    public List<GameObject> EnemiesToAttack = new List<GameObject>();
+    public GameObject HeroPanel;
 
     private BattleStateMachine BSM;
 	public BaseHero hero;

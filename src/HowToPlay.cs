@@ -5,6 +5,7 @@ using UnityEngine.SceneManagement;
 
 public partial class HowToPlay : MonoBehaviour
 {
+    public GameObject dialogue, phone, pointer;
     public List<Instructions> instructions = new List<Instructions>();
     public int instructionsIndex;
     public Text titleText;

@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
 public partial class MainMenuUi : MonoBehaviour {
+    public GameObject LoginPanel, settings;
 
     public InputField[] userInput;
     public Button loginBtn;
@@ -56,7 +57,8 @@ public partial class MainMenuUi : MonoBehaviour {
 
     public void Credits()
     {
-
+        PlayerPrefs.SetString("PreviousScene", SceneManager.GetActiveScene().name);
+        SceneManager.LoadScene("Credits");
     }
 
 

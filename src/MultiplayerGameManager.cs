@@ -6,6 +6,8 @@ using UnityEngine.UI;
 
 public partial class MultiplayerGameManager : MonoBehaviour
 {
+    public List<GameObject> Heroes, Enemies, HeroStats;
+    public GameObject heroStat;
     public int levelToUnlock;
 
     public Text MyGoldText;

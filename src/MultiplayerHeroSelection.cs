@@ -3,6 +3,7 @@ using UnityEngine.UI;
 
 public partial class MultiplayerHeroSelection : MonoBehaviour
 {
+    public GameObject HeroSelectPanel;
     public int SelectedIndex;
 
     public Text heroname;

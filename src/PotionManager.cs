@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public partial class PotionManager : MonoBehaviour {
+    public GameObject[] _Potions;
     
     /// <summary>
     /// Potion kinds the user has in stock. Entries 0–3 of _Potions map to health, mana, X health

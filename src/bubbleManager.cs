@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public partial class bubbleManager : MonoBehaviour {
+    public GameObject nextBubble;
 
     /// <summary>
     /// Closes without opening nextBubble, which ends the chain.

@@ -147,6 +147,7 @@ public class characterShopManager : MonoBehaviour
         PlayerPrefs.SetInt(DataHelper.currentUser + HeroName + "CurLvl", 1);
 
         GameObject.Find("heroSelectionManager").GetComponent<heroSelectionManager>().UpdateHeroesToSelect();
+        GameObject.Find("weaponSelectionManager").GetComponent<weaponSelectionManager>().UpdateHeroesToSelect();
     }
 
 }

@@ -6,6 +6,8 @@ using UnityEngine.SceneManagement;
 
 public partial class heroCityUiManager : MonoBehaviour
 {
+    public GameObject visible, notVisible, heroCityPanel, townHallPanel, characterShopPanel, itemShopPanel, weaponShopPanel;
+    public GameObject[] ObjToDisable;
 
     public Vector2 visiblePos, notVisiblePos;
     // Start is called before the first frame update

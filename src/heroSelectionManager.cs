@@ -5,6 +5,8 @@ using UnityEngine.SceneManagement;
 
 public partial class heroSelectionManager : MonoBehaviour
 {
+   public List<GameObject> HeroesToSelect, SelectedHeroes, AvailableHeroButtons, SelectedHeroButtons;
+   public GameObject heroButton;
    public int numofheroes;
    public Transform heroSpacer;
    public Transform yourTeamSpacer;

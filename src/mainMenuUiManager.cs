@@ -3,6 +3,7 @@ using UnityEngine.UI;
 
 
 public partial class mainMenuUiManager : MonoBehaviour {
+    public GameObject loginPanel, registerPanel, mainMenu, playerMenu;
 
     public Button loginBtn, registerBtn;
 

@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
 public partial class menuBarManager : MonoBehaviour {
+    public GameObject visible, notVisible, characterPanel, inventoryPanel, weaponPanel, savePanel, settingsPanel, turorialPanel;
 
     /// <summary>
     /// These hold the positions of the visible and notVisible markers, captured at Start. Panels

@@ -86,7 +86,7 @@ public class settingsManager : MonoBehaviour {
         if (PlayerPrefs.GetInt(DataHelper.currentUser + "InstructionEnabled") == 1)
         {
             instructions.isOn = true;
-        }else if (PlayerPrefs.GetInt(DataHelper.currentUser + "IInstructionEnabled") == 0)
+        }else if (PlayerPrefs.GetInt(DataHelper.currentUser + "InstructionEnabled") == 0)
         {
             instructions.isOn = false;
         }

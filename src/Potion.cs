@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Potion : MonoBehaviour
+{
+    public BasePotion potion;
+}
