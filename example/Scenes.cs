@@ -236,9 +236,6 @@ public static partial class Scenes
         h.endBtn.gameObject.SetActive(false);
     }
 
-    static void World() { }
-    static void BattleGrounds() { }
-    static void MultiplayerLobby() { }
 }
 
 /// <summary>

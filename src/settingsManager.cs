@@ -12,6 +12,11 @@ public class settingsManager : MonoBehaviour {
     // Use this for initialization
     void Start () {
 
+        // The sliders take the saved volumes before the listeners are added, so that showing the
+        // saved values does not count as a change.
+        bgmSlider.value = PlayerPrefs.GetFloat(DataHelper.currentUser + "BGMUSIC_VOLUME");
+        sfxSlider.value = PlayerPrefs.GetFloat(DataHelper.currentUser + "SOUNDFX_VOLUME");
+
         // Each slider has two listeners that run in the order added: the volume is saved first,
         // then the mute flag is updated.
         bgmSlider.onValueChanged.AddListener(delegate { UpdateBGMVolume(); });
