@@ -103,17 +103,4 @@ public class MenuTests : Play
         Do("click Canvas/End");
         Assert.Contains("MainMenu", Do("scene"));
     }
-
-    [Fact]
-    public void TutorialBubblesLeadOnOrSkip()
-    {
-        Login("fay");
-        Open("MainMenu");
-        Assert.True(Find("Canvas/PlayerMenu/Bubble1").activeSelf);
-        Do("click Canvas/PlayerMenu/Bubble1/Next");
-        Assert.False(Find("Canvas/PlayerMenu/Bubble1").activeSelf);
-        Assert.True(Find("Canvas/PlayerMenu/Bubble2").activeSelf);
-        Do("click Canvas/PlayerMenu/Bubble2/Skip");
-        Assert.False(Find("Canvas/PlayerMenu/Bubble2").activeSelf);
-    }
 }

@@ -41,7 +41,7 @@ public abstract class Play
         {
             Host.Run(command);
         }
-        Assert.DoesNotContain("Exception", output.ToString());
+        Assert.False(output.ToString().Contains("Exception"), output.ToString());
         return output.ToString();
     }
 
