@@ -68,7 +68,7 @@ public static class Host
                 Engine.Guard(() => Set(target, words.ElementAtOrDefault(2) ?? ""));
                 break;
             case "wait":
-                float seconds = float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture);
+                float.TryParse(rest, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float seconds);
                 for (float t = Time.deltaTime; t < seconds; t += Time.deltaTime)
                 {
                     Engine.Frame();
@@ -101,7 +101,8 @@ public static class Host
     {
         if (target?.GetComponent<Slider>() != null)
         {
-            target.GetComponent<Slider>().value = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
+            float.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float v);
+            target.GetComponent<Slider>().value = v;
         }
         else if (target?.GetComponent<Toggle>() != null)
         {
