@@ -64,12 +64,12 @@ public class MenuTests : Play
         Login("dan");
         Do("click Canvas/PlayerMenu/Logout", "wait 0.1", "click Canvas/MainMenu/Options");
         Assert.True(Get<Toggle>("Canvas/Settings/Instructions").isOn);
-        int muted = PlayerPrefs.GetInt("danBGMUSIC_IsMuted");
+        Assert.Equal(0, PlayerPrefs.GetInt("danBGMUSIC_IsMuted"));
         Do("set Canvas/Settings/Music 0.25", "set Canvas/Settings/Effects 0.8");
         Assert.Equal("25%", Get<Text>("Canvas/Settings/MusicText").text);
         Assert.Equal("80%", Get<Text>("Canvas/Settings/EffectsText").text);
         Assert.Equal(0.25f, PlayerPrefs.GetFloat("danBGMUSIC_VOLUME"));
-        Assert.Equal(1 - muted, PlayerPrefs.GetInt("danBGMUSIC_IsMuted"));
+        Assert.Equal(1, PlayerPrefs.GetInt("danBGMUSIC_IsMuted"));
         Assert.Equal(0.25f, Get<AudioSource>("soundsManager").volume);
         Do("click Canvas/Settings/Close");
         Assert.Equal(0.25f * 0.25f, System.Linq.Enumerable.Last(Get<AudioSource>("soundsManager").played).volume);
