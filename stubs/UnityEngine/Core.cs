@@ -136,7 +136,6 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
@@ -144,7 +143,6 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        public bool enabled = true;
     }
 
     public class MonoBehaviour : Behaviour
@@ -156,11 +154,6 @@ namespace UnityEngine
             Coroutine c = new Coroutine { owner = this, routine = routine };
             Engine.Step(c);
             return c;
-        }
-
-        public void StopAllCoroutines()
-        {
-            Engine.coroutines.RemoveAll(c => c.owner == this);
         }
 
         internal void Call(string method)
@@ -364,7 +357,7 @@ namespace UnityEngine
 
         static bool Runs(MonoBehaviour b)
         {
-            return !b.destroyed && b.enabled && b.gameObject.activeInHierarchy;
+            return !b.destroyed && b.gameObject.activeInHierarchy;
         }
 
         // As in Unity, an exception in a script is logged and the frame goes on.

@@ -213,7 +213,6 @@ namespace UnityEngine
 
     public class SpriteRenderer : Behaviour
     {
-        public Sprite sprite;
         public bool flipX;
         public Color color = new Color(1, 1, 1, 1);
     }

@@ -14,7 +14,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke()
         {
             foreach (UnityAction l in listeners.ToArray())
@@ -28,7 +27,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke(T0 arg0)
         {
             foreach (UnityAction<T0> l in listeners.ToArray())
@@ -90,16 +88,15 @@ namespace UnityEngine.UI
     public class Slider : Selectable
     {
         public UnityEvent<float> onValueChanged = new UnityEvent<float>();
-        public float minValue = 0, maxValue = 1;
         float current;
 
-        // Kept between minValue and maxValue; raises onValueChanged only when the value changes.
+        // Kept between 0 and 1; raises onValueChanged only when the value changes.
         public float value
         {
             get { return current; }
             set
             {
-                float v = System.Math.Clamp(value, minValue, maxValue);
+                float v = System.Math.Clamp(value, 0f, 1f);
                 if (v != current)
                 {
                     current = v;
