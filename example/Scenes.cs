@@ -69,16 +69,11 @@ public static partial class Scenes
         return b;
     }
 
-    static Vector2 At(float x, float y)
-    {
-        return new Vector2(x, y);
-    }
-
     // A panel that slides between the visible and notVisible markers.
     static GameObject Panel(string name, Transform parent)
     {
         GameObject g = Obj(name, parent);
-        ((RectTransform)g.transform).anchoredPosition = At(0, -2000);
+        ((RectTransform)g.transform).anchoredPosition = new Vector2(0, -2000);
         return g;
     }
 
