@@ -124,8 +124,8 @@ public partial class GameManager : MonoBehaviour
                 PlayerPrefs.SetInt(DataHelper.currentUser + "MyGold", PlayerPrefs.GetInt(DataHelper.currentUser + "MyGold") + claimedGold);
                 isClaimingGold = false;
                 isClaimingExp = true;
+                aliasGold = 0;
             }
-            aliasGold = 0;
         }
         if (isClaimingExp)
         {
@@ -136,9 +136,9 @@ public partial class GameManager : MonoBehaviour
                 // Each frame adds 1/BaseXP to every hero's bar. With BaseXP 100, one frame adds
                 // 0.01, and 50 frames of exp add 0.5.
                 x.transform.Find("XP").transform.Find("XPStatus").gameObject.GetComponent<Image>().fillAmount += 1 / PlayerPrefs.GetFloat(DataHelper.currentUser + (x.GetComponent<HeroStat>().Hero.GetComponent<HeroStateMachine>().hero.theName) + "BaseXP");
-                // The label shows fill × 100 over BaseXP. The "#" format prints nothing for a zero
-                // value.
-                x.transform.Find("XP").transform.Find("XPtxt").gameObject.GetComponent<Text>().text = (x.transform.Find("XP").transform.Find("XPStatus").gameObject.GetComponent<Image>().fillAmount * 100).ToString("#") + "/" + PlayerPrefs.GetFloat(DataHelper.currentUser + (x.GetComponent<HeroStat>().Hero.GetComponent<HeroStateMachine>().hero.theName) + "BaseXP").ToString("#");
+                // The label shows fill × BaseXP over BaseXP. The "#" format prints nothing for a
+                // zero value.
+                x.transform.Find("XP").transform.Find("XPtxt").gameObject.GetComponent<Text>().text = (x.transform.Find("XP").transform.Find("XPStatus").gameObject.GetComponent<Image>().fillAmount * PlayerPrefs.GetFloat(DataHelper.currentUser + (x.GetComponent<HeroStat>().Hero.GetComponent<HeroStateMachine>().hero.theName) + "BaseXP")).ToString("#") + "/" + PlayerPrefs.GetFloat(DataHelper.currentUser + (x.GetComponent<HeroStat>().Hero.GetComponent<HeroStateMachine>().hero.theName) + "BaseXP").ToString("#");
                 // Every hero in HeroStats is credited in the same frame, because the flag is only
                 // checked before the loop.
                 if (claimedExp >= expPrice)

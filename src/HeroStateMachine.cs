@@ -605,7 +605,7 @@ public partial class HeroStateMachine : MonoBehaviour {
 
     void UpdateHeroPanel()
     {
-        stats.HeroHP.text = hero.curHP.ToString("#") + "/" + hero.baseHP.ToString("#");
+        stats.HeroHP.text = hero.curHP.ToString("0") + "/" + hero.baseHP.ToString("#");
         stats.HealthBar.fillAmount = hero.curHP / hero.baseHP;
 
         stats.HeroMP.text = hero.curMP.ToString("#") + "/" + hero.baseMP.ToString("#");

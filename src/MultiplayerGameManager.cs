@@ -101,11 +101,8 @@ public partial class MultiplayerGameManager : MonoBehaviour
                 // Experience only starts counting after gold has finished, so the two rewards
                 // never animate at the same time.
                 isClaimingExp = true;
+                aliasGold = 0;
             }
-
-            // This runs every frame, so the gold label reads zero from the first counted frame
-            // onward rather than ticking down.
-            aliasGold = 0;
         }
 
         if (isClaimingExp == true)
@@ -119,7 +116,7 @@ public partial class MultiplayerGameManager : MonoBehaviour
                 // one point fills 0.005 of the bar.
                 heroStat.transform.Find("XP").transform.Find("XPStatus").gameObject.GetComponent<Image>().fillAmount += 1.0f / PlayerPrefs.GetFloat(DataHelper.currentUser + heroStat.GetComponent<HeroStat>().Hero.GetComponent<MultiplayerHeroStateMachine>().theName + "BaseXP");
 
-                heroStat.transform.Find("XP").transform.Find("XPtxt").gameObject.GetComponent<Text>().text = (heroStat.transform.Find("XP").transform.Find("XPStatus").gameObject.GetComponent<Image>().fillAmount * 100.0f).ToString("#") + "/" + (PlayerPrefs.GetFloat(DataHelper.currentUser + heroStat.GetComponent<HeroStat>().Hero.GetComponent<MultiplayerHeroStateMachine>().theName + "BaseXP")).ToString("#");
+                heroStat.transform.Find("XP").transform.Find("XPtxt").gameObject.GetComponent<Text>().text = (heroStat.transform.Find("XP").transform.Find("XPStatus").gameObject.GetComponent<Image>().fillAmount * PlayerPrefs.GetFloat(DataHelper.currentUser + heroStat.GetComponent<HeroStat>().Hero.GetComponent<MultiplayerHeroStateMachine>().theName + "BaseXP")).ToString("#") + "/" + (PlayerPrefs.GetFloat(DataHelper.currentUser + heroStat.GetComponent<HeroStat>().Hero.GetComponent<MultiplayerHeroStateMachine>().theName + "BaseXP")).ToString("#");
 
                 // This is checked inside the loop, so once the target is reached every hero after
                 // the first in HeroStats is saved on that same frame.

@@ -36,34 +36,33 @@ public class SoungFX : MonoBehaviour {
 
     public void PlayAttack()
     {
-        // PlayOneShot scales by the source volume as well. A saved volume of 0.5 therefore plays
-        // at about 0.25.
-        source.PlayOneShot(attack, PlayerPrefs.GetFloat(DataHelper.currentUser + "SOUNDFX_VOLUME"));
+        // PlayOneShot plays at the source volume, which Update keeps at the saved effect volume.
+        source.PlayOneShot(attack);
     }
 
     public void PlayHurt()
     {
-        source.PlayOneShot(hurt, PlayerPrefs.GetFloat(DataHelper.currentUser + "SOUNDFX_VOLUME"));
+        source.PlayOneShot(hurt);
     }
 
     public void PlayDodge()
     {
-        source.PlayOneShot(dodge, PlayerPrefs.GetFloat(DataHelper.currentUser + "SOUNDFX_VOLUME"));
+        source.PlayOneShot(dodge);
     }
 
     public void PlaySkill1()
     {
-        source.PlayOneShot(skill1, PlayerPrefs.GetFloat(DataHelper.currentUser + "SOUNDFX_VOLUME"));
+        source.PlayOneShot(skill1);
     }
 
     public void PlaySkill2()
     {
-        source.PlayOneShot(skill2, PlayerPrefs.GetFloat(DataHelper.currentUser + "SOUNDFX_VOLUME"));
+        source.PlayOneShot(skill2);
     }
 
     public void PlaySkill3()
     {
-        source.PlayOneShot(skill3, PlayerPrefs.GetFloat(DataHelper.currentUser + "SOUNDFX_VOLUME"));
+        source.PlayOneShot(skill3);
     }
 
     public void PlayDead()

@@ -214,7 +214,7 @@ public partial class heroSelectionManager : MonoBehaviour
    }
    /// <summary>
    /// Deletes the saved team names, moves every team hero back to the available panel and sets the
-   /// saved team size to zero. The unselected count and names are not rewritten here.
+   /// saved team size to zero, then saves the emptied team and the unselected pool.
    /// </summary>
    public void ResetTeam()
    {
@@ -248,5 +248,6 @@ public partial class heroSelectionManager : MonoBehaviour
       }
       SelectedHeroes.Clear();
       SelectedHeroButtons.Clear();
+      SaveTeam();
    }
 }

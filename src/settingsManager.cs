@@ -62,12 +62,12 @@ public class settingsManager : MonoBehaviour {
 
     void UpdateBGMStatus()
     {
-        // Switches the stored flag between 0 and 1. Any other stored value is left unchanged.
-        if (PlayerPrefs.GetInt(DataHelper.currentUser + "BGMUSIC_IsMuted") == 1)
+        // A volume of zero mutes; any other volume unmutes.
+        if (bgmSlider.value > 0)
         {
             PlayerPrefs.SetInt(DataHelper.currentUser + "BGMUSIC_IsMuted", 0);
         }
-        else if (PlayerPrefs.GetInt(DataHelper.currentUser + "BGMUSIC_IsMuted") == 0)
+        else
         {
             PlayerPrefs.SetInt(DataHelper.currentUser + "BGMUSIC_IsMuted", 1);
         }
@@ -75,11 +75,11 @@ public class settingsManager : MonoBehaviour {
 
     void UpdateSFXStatus()
     {
-        if (PlayerPrefs.GetInt(DataHelper.currentUser + "SOUNDFX_IsMuted") == 1)
+        if (sfxSlider.value > 0)
         {
             PlayerPrefs.SetInt(DataHelper.currentUser + "SOUNDFX_IsMuted", 0);
         }
-        else if (PlayerPrefs.GetInt(DataHelper.currentUser + "SOUNDFX_IsMuted") == 0)
+        else
         {
             PlayerPrefs.SetInt(DataHelper.currentUser + "SOUNDFX_IsMuted", 1);
         }

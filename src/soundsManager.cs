@@ -45,7 +45,6 @@ public class soundsManager : MonoBehaviour {
             {
                 source.volume = PlayerPrefs.GetFloat(DataHelper.currentUser + "BGMUSIC_VOLUME");
             }
-            source.volume = PlayerPrefs.GetFloat(DataHelper.currentUser + "BGMUSIC_VOLUME");
 
         }
 		
@@ -56,11 +55,12 @@ public class soundsManager : MonoBehaviour {
         if (DataHelper.currentUser == null)
         {
             source.volume = 0.5f;
+            source.PlayOneShot(sound);
         }
         else
         {
-            // One-shot sounds are scaled by the music volume stored for this user.
-            source.PlayOneShot(sound, PlayerPrefs.GetFloat(DataHelper.currentUser + "BGMUSIC_VOLUME"));
+            // Click sounds are scaled by the effect volume stored for this user.
+            source.PlayOneShot(sound, PlayerPrefs.GetFloat(DataHelper.currentUser + "SOUNDFX_VOLUME"));
         }
         
     }
@@ -70,10 +70,11 @@ public class soundsManager : MonoBehaviour {
         if (DataHelper.currentUser == null)
         {
             source.volume = 0.5f;
+            source.PlayOneShot(sound2);
         }
         else
         {
-            source.PlayOneShot(sound2, PlayerPrefs.GetFloat(DataHelper.currentUser + "BGMUSIC_VOLUME"));
+            source.PlayOneShot(sound2, PlayerPrefs.GetFloat(DataHelper.currentUser + "SOUNDFX_VOLUME"));
         }
 
     }

@@ -59,5 +59,10 @@ public class AccountTests : Play
         Login("ben", "secret");
         Assert.Equal("ben", DataHelper.currentUser);
         Assert.True(Find("Canvas/PlayerMenu").activeSelf);
+
+        PlayerPrefs.SetInt("benMyGold", 5);
+        Do("click Canvas/PlayerMenu/Logout", "wait 0.1", "click Canvas/MainMenu/Register");
+        Assert.Contains("ben is already taken", Register("ben", "pw", "pw"));
+        Assert.Equal(5, PlayerPrefs.GetInt("benMyGold"));
     }
 }

@@ -44,7 +44,7 @@ public class BattleTests : Play
         Do("click " + Panel + "/Attack", "click BattleCanvas/EnemySelectPanel/Enemies/#0");
         WaitTurn();
         Assert.Equal(80 - 25, HP("Bruce"));
-        Assert.Contains(Get<AudioSource>("Knight").played, p => p.clip.name == "Attack" && p.volume == 0.5f * 0.5f);
+        Assert.Contains(Get<AudioSource>("Knight").played, p => p.clip.name == "Attack" && p.volume == 0.5f);
 
         Do("click " + Panel + "/Defend");
         Assert.True(Knight().isDefending);

@@ -21,6 +21,7 @@ public class MenuTests : Play
         Open("MainMenu");
         Do("click Canvas/MainMenu/Login");
         Assert.True(Find("Canvas/MainMenu/LoginPanel").activeSelf);
+        Assert.Equal(0.5f, Assert.Single(Get<AudioSource>("soundsManager").played).volume);
         Do("click Canvas/MainMenu/LoginPanel/Close", "click Canvas/MainMenu/Register");
         Assert.False(Find("Canvas/MainMenu/LoginPanel").activeSelf);
         Assert.True(Find("Canvas/MainMenu/RegisterPanel").activeSelf);
@@ -69,10 +70,16 @@ public class MenuTests : Play
         Assert.Equal("25%", Get<Text>("Canvas/Settings/MusicText").text);
         Assert.Equal("80%", Get<Text>("Canvas/Settings/EffectsText").text);
         Assert.Equal(0.25f, PlayerPrefs.GetFloat("danBGMUSIC_VOLUME"));
-        Assert.Equal(1, PlayerPrefs.GetInt("danBGMUSIC_IsMuted"));
+        Assert.Equal(0, PlayerPrefs.GetInt("danBGMUSIC_IsMuted"));
         Assert.Equal(0.25f, Get<AudioSource>("soundsManager").volume);
         Do("click Canvas/Settings/Close");
-        Assert.Equal(0.25f * 0.25f, System.Linq.Enumerable.Last(Get<AudioSource>("soundsManager").played).volume);
+        Assert.Equal(0.25f * 0.8f, System.Linq.Enumerable.Last(Get<AudioSource>("soundsManager").played).volume);
+        Do("click Canvas/MainMenu/Options", "set Canvas/Settings/Effects 0");
+        Assert.Equal(1, PlayerPrefs.GetInt("danSOUNDFX_IsMuted"));
+
+        PlayerPrefs.SetInt("danBGMUSIC_IsMuted", 1);
+        Do("wait 0.1");
+        Assert.Equal(0, Get<AudioSource>("soundsManager").volume);
 
         Do("click Canvas/MainMenu/Options", "set Canvas/Settings/Instructions off");
         Assert.Equal(0, PlayerPrefs.GetInt("danInstructionEnabled"));

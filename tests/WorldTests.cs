@@ -149,6 +149,8 @@ public class WorldTests : Play
         Assert.Equal(0, PlayerPrefs.GetInt("kimNumberOfSelected"));
         Assert.Empty(Labels("Canvas/CharacterPanel/Team"));
         Assert.Equal(4, Labels("Canvas/CharacterPanel/Heroes").Length);
+        Open("World");
+        Assert.Equal(4, Labels("Canvas/CharacterPanel/Heroes").Length);
     }
 
     [Fact]

@@ -196,6 +196,8 @@ namespace UnityEngine
         public float volume = 1;
         [NonSerialized] public List<(AudioClip clip, float volume)> played = new List<(AudioClip, float)>();
 
+        public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1); }
+
         public void PlayOneShot(AudioClip clip, float volumeScale)
         {
             played.Add((clip, volume * volumeScale));
