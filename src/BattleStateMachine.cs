@@ -226,7 +226,7 @@ public class BattleStateMachine : MonoBehaviour
         enemyBtns.Clear();
         foreach (GameObject enemy in EnemiesInBattle)
         {
-            GameObject newButton = Instantiate(enemyButton) as GameObject;
+            GameObject newButton = Instantiate(enemyButton);
             newButton.GetComponentInChildren<Text>().text = enemy.GetComponent<EnemyStateMachine>().enemy.theName;
             newButton.GetComponent<Button>().onClick.AddListener(() => Input2(enemy));
             newButton.transform.SetParent(EnemySpacer, false);
@@ -276,7 +276,7 @@ public class BattleStateMachine : MonoBehaviour
         potionBtns.Clear();
         foreach (BasePotion potion in FindObjectOfType<PotionManager>().Potions)
         {
-            GameObject newButton = Instantiate(potionButton) as GameObject;
+            GameObject newButton = Instantiate(potionButton);
             newButton.GetComponentInChildren<Text>().text = potion.potionName + " x" + PlayerPrefs.GetInt(DataHelper.currentUser + potion.potionName + "QTY");
             Potion_Button PB = newButton.GetComponent<Potion_Button>();
             PB.potionToUse = potion;

@@ -581,7 +581,7 @@ public partial class HeroStateMachine : MonoBehaviour {
     /// </summary>
     void CreateHeroPanel()
     {
-        HeroPanel = Instantiate(HeroPanel) as GameObject;
+        HeroPanel = Instantiate(HeroPanel);
         HeroPanel.transform.SetParent(HeroPanelSpacer, false);
         stats = HeroPanel.GetComponent<HeroPanelStats>();
 

@@ -155,8 +155,8 @@ public partial class MultiplayerGameManager : MonoBehaviour
         goldPrice = 100 * BSM.HeroesInBattle.Count;
         expPrice = 25f;
 
-        aliasGold = (int)goldPrice;
-        aliasExp = (float)expPrice;
+        aliasGold = goldPrice;
+        aliasExp = expPrice;
 
         GameObject.Find("GameResultPanel").transform.Find("result").GetComponent<Text>().text = "<color=aqua>YOU WIN THE BATTLE</color>";
         
@@ -167,8 +167,8 @@ public partial class MultiplayerGameManager : MonoBehaviour
     {
         // The aliases take the previous prices before they are zeroed, so the panel can still show
         // them while nothing is credited.
-        aliasGold = (int)goldPrice;
-        aliasExp = (float)expPrice;
+        aliasGold = goldPrice;
+        aliasExp = expPrice;
         goldPrice = 0;
         expPrice = 0;
         GameObject.Find("GameResultPanel").transform.Find("result").GetComponent<Text>().text = "<color=lime>YOU LOSE THE BATTLE</color>";

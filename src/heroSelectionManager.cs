@@ -85,7 +85,7 @@ public partial class heroSelectionManager : MonoBehaviour
       {
          // Team buttons carry the hero in HeroButton.SelectedHero, which RemoveFromTeam reads for
          // the icon.
-         GameObject HeroButton = Instantiate(heroButton) as GameObject;
+         GameObject HeroButton = Instantiate(heroButton);
 
          Text HeroLabel = HeroButton.transform.Find("Label").gameObject.GetComponent<Text>();
          Image HeroIcon = HeroButton.transform.Find("Icon").gameObject.GetComponent<Image>();
@@ -111,7 +111,7 @@ public partial class heroSelectionManager : MonoBehaviour
          {
             return;
          }
-         GameObject HeroButton = Instantiate(heroButton) as GameObject;
+         GameObject HeroButton = Instantiate(heroButton);
 
          Text HeroLabel = HeroButton.transform.Find("Label").gameObject.GetComponent<Text>();
          Image HeroIcon = HeroButton.transform.Find("Icon").gameObject.GetComponent<Image>();
@@ -132,7 +132,7 @@ public partial class heroSelectionManager : MonoBehaviour
       // The team holds at most three heroes; a fourth click only logs.
       if (SelectedHeroes.Count != 3)
       {
-         GameObject SelectedHeroButton = Instantiate(heroButton) as GameObject;
+         GameObject SelectedHeroButton = Instantiate(heroButton);
 
          Text HeroLabel = SelectedHeroButton.transform.Find("Label").gameObject.GetComponent<Text>();
          Image HeroIcon = SelectedHeroButton.transform.Find("Icon").gameObject.GetComponent<Image>();
@@ -165,7 +165,7 @@ public partial class heroSelectionManager : MonoBehaviour
    {
       // The hero moves back to the available panel as a new button whose click adds it to the team
       // again.
-      GameObject RemovedHeroButton = Instantiate(heroButton) as GameObject;
+      GameObject RemovedHeroButton = Instantiate(heroButton);
 
       Text HeroLabel = RemovedHeroButton.transform.Find("Label").gameObject.GetComponent<Text>();
       Image HeroIcon = RemovedHeroButton.transform.Find("Icon").gameObject.GetComponent<Image>();
@@ -224,7 +224,7 @@ public partial class heroSelectionManager : MonoBehaviour
       }
       foreach (GameObject selectedHero in SelectedHeroes)
       {
-         GameObject HeroButton = Instantiate(heroButton) as GameObject;
+         GameObject HeroButton = Instantiate(heroButton);
 
          Text HeroLabel = HeroButton.transform.Find("Label").gameObject.GetComponent<Text>();
          Image HeroIcon = HeroButton.transform.Find("Icon").gameObject.GetComponent<Image>();

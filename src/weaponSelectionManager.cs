@@ -30,7 +30,7 @@ public class weaponSelectionManager : MonoBehaviour
             string heroName = hero.GetComponent<HeroStateMachine>().hero.theName;
             if (PlayerPrefs.GetInt(DataHelper.currentUser + heroName + "Weapon1") == 1)
             {
-                GameObject HeroButton = Instantiate(heroButton) as GameObject;
+                GameObject HeroButton = Instantiate(heroButton);
                 HeroButton.transform.Find("Label").gameObject.GetComponent<Text>().text = heroName;
                 HeroButton.transform.Find("Icon").gameObject.GetComponent<Image>().sprite = Resources.Load<Sprite>("Avatars/" + heroName);
                 HeroButton.transform.SetParent(heroSpacer, false);
