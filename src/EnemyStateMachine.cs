@@ -208,10 +208,9 @@ public partial class EnemyStateMachine : MonoBehaviour {
         yield return new WaitForSeconds(1.5f);
 
         //animate back to START position
-        Vector3 firstPosition = startPosition;
 
         //2nd animation
-        while (MoveTowardsStart(firstPosition))
+        while (MoveTowardsStart(startPosition))
         {
             // The sprite faces back only while walking home and ends unflipped at the start
             // position.
@@ -245,26 +244,24 @@ public partial class EnemyStateMachine : MonoBehaviour {
     // for first aniamtion
     private bool MoveTowardsEnemy (Vector3 target)
     {
-        // Holds the target, not the old position, so the result is true until the enemy stands on
-        // it. MoveTowards lands exactly on the target once it is within one step, so the loop
-        // ends; at 2 units/s and 60 fps a step is about 0.033 units.
-        Vector3 beforePosition = target;
+        // The result is true until the enemy stands on the target. MoveTowards lands exactly on
+        // it once it is within one step, so the loop ends; at 2 units/s and 60 fps a step is about
+        // 0.033 units.
         Vector3 afterPosition = Vector3.MoveTowards(transform.position, target, animSpeed * Time.deltaTime);
         transform.position = afterPosition;
 
         //return a bool so know when to stop, when the animtion is finished
-        return beforePosition != afterPosition;
+        return target != afterPosition;
     }
 
     // for the third aniamtion
     private bool MoveTowardsStart(Vector3 target)
     {
-        Vector3 beforePosition = target;
         Vector3 afterPosition = Vector3.MoveTowards(transform.position, target, animSpeed * Time.deltaTime);
         transform.position = afterPosition;
 
         //return a bool so know when to stop, when the animtion is finished
-        return beforePosition != afterPosition;
+        return target != afterPosition;
     }
 
     /// <summary>

@@ -267,10 +267,9 @@ public partial class HeroStateMachine : MonoBehaviour {
 
 
         //animate back to start position
-        Vector3 firstPosition = startPosition;
 
         //second animation
-        while (MoveTowardsStart(firstPosition))
+        while (MoveTowardsStart(startPosition))
         {
             // The sprite faces back only while walking home and ends unflipped.
             _spriteRenderer.flipX = true;
@@ -310,34 +309,31 @@ public partial class HeroStateMachine : MonoBehaviour {
 
     private bool MoveTowardsEnemy(Vector3 target)
     {
-        // Holds the target, so the result is true until the hero reaches it; MoveTowards lands
-        // exactly on the target once it is within one step.
-        Vector3 beforePosition = target;
+        // The result is true until the hero reaches the target; MoveTowards lands exactly on it
+        // once it is within one step.
         Vector3 afterPosition = Vector3.MoveTowards(transform.position, target, animSpeed * Time.deltaTime);
         transform.position = afterPosition;
 
         //return a bool so we know when to stop animating
-        return beforePosition != afterPosition;
+        return target != afterPosition;
     }
 
     private bool MoveTowardsStart(Vector3 target)
     {
-        Vector3 beforePosition = target;
         Vector3 afterPosition = Vector3.MoveTowards(transform.position, target, animSpeed * Time.deltaTime);
         transform.position = afterPosition;
 
         //return a bool so we know when to stop animating
-        return beforePosition != afterPosition;
+        return target != afterPosition;
     }
 
     private bool MoveTowardsCenter(Vector3 target)
     {
-        Vector3 beforePosition = target;
         Vector3 afterPosition = Vector3.MoveTowards(transform.position, target, animSpeed * Time.deltaTime);
         transform.position = afterPosition;
 
         //return a bool so we know when to stop animating
-        return beforePosition != afterPosition;
+        return target != afterPosition;
     }
 
     public void TakeDamage(float getDamageAmount)
